@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using LmDotNet;
+using LMDotNet;
 
 namespace SwtorStatsComputer 
 {

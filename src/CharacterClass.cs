@@ -1,0 +1,11 @@
+namespace SwtorStatsComputer
+{
+	public enum CharacterClass
+	{
+		Undefined,
+		Knight,
+		Consular,
+		Trooper,
+		Smuggler
+	}
+}
