@@ -56,8 +56,8 @@ namespace LMDotNet
 		}
 
 		/// <summary>
-		/// Never throws: a failed run comes back with its outcome, the start parameters and their
-		/// error norm.
+		/// Never throws: a run that MathNet cannot finish comes back as Failed, with the start
+		/// parameters and their error norm.
 		/// </summary>
 		public OptimizationResult Minimize(Action<double[], double[]> residuals, double[] startParameters, int residualCount)
 		{
