@@ -19,7 +19,7 @@ public class ClassSelectTests
 	public void ClassBoxListsEveryClassAndTheLabelsFollowIt()
 	{
 		XNamespace wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
-		var items = XDocument.Load("MainWindow.xaml").Descendants(wpf + "ComboBoxItem")
+		var items = XDocument.Load("window/MainWindow.xaml").Descendants(wpf + "ComboBoxItem")
 			.Select(i => Parse((string)i.Attribute("Content"))).ToArray();
 
 		Assert.Equal(Enum.GetValues(typeof(CharacterClass)).Cast<CharacterClass>().Where(c => c != CharacterClass.Undefined), items);

@@ -25,14 +25,14 @@ public class WindowWiringTests
 		Assert.Equal(read, written);
 		Assert.Equal(settings, written.Select(s => s.Split('<')[0]));
 		Assert.Contains("Properties.Settings.Default.Save();", code);
-		Assert.Equal("SaveSettings", (string)XDocument.Load("MainWindow.xaml").Root.Attribute("Closing"));
+		Assert.Equal("SaveSettings", (string)XDocument.Load("window/MainWindow.xaml").Root.Attribute("Closing"));
 	}
 
 	[Fact]
 	public void StatAndPropertyBoxesSelectTheirTextOnFocus()
 	{
 		// The enemy's dodge chance is not the character's, and is not saved with it.
-		var boxes = XDocument.Load("MainWindow.xaml").Descendants(wpf + "TextBox")
+		var boxes = XDocument.Load("window/MainWindow.xaml").Descendants(wpf + "TextBox")
 			.Where(b => (string)b.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) != "EnemyDodgeChance");
 
 		Assert.Equal(32, boxes.Count());
