@@ -138,10 +138,10 @@ namespace SwtorStatsComputer
             DeltaProperties = CharacterProperties.Delta(CurrentStats, DeltaStats, Data);
 
             CurrentOutputs.Update(CurrentProperties.ZeroErrorDamage());
-            ProjectedOutputs.Update(CurrentProperties + DeltaProperties);
-            // This is the difference between the projection (current plus delta properties) and
-            // the current outputs. The rankings below are refreshed from the current state at the
-            // end.
+            ProjectedOutputs.Update(CurrentProperties.ZeroErrorDamage() + DeltaProperties);
+            // This is the difference between the projection (current plus delta properties, the
+            // current ones with ZeroErrorDamage as for CurrentOutputs) and the current outputs.
+            // The rankings below are refreshed from the current state at the end.
             DeltaOutputs = ProjectedOutputs - CurrentOutputs;
             ComputeStatRankings();
         }

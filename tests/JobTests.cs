@@ -83,6 +83,8 @@ public class JobTests
 		Assert.True(character.DeltaProperties.NormalCriticalChance.Value > 0);
 		Assert.Equal(0, character.DeltaProperties.Dodge.Value);
 		Assert.True(character.DeltaOutputs.NormalDamage.Value > 0);
+		var mainStatGain = character.ComputeErrors()["Melee"].Single(s => s.Item1 == character.CharacterClass.MainStat().ToLower()).Item2;
+		Assert.Equal(mainStatGain.Error, character.DeltaOutputs.NormalDamage.Error, 6);
 	}
 
 	[Fact]
