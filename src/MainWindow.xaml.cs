@@ -437,7 +437,7 @@ namespace SwtorStatsComputer
             // no meaning in a plus or minus display.
             var result = character.ComputeErrors();
 
-            MessageBox.Show("Contribution from +" + 73 + " of each stat:" + Environment.NewLine + Environment.NewLine +
+            MessageBox.Show("Contribution from +" + Character.deltaAmount + " of each stat:" + Environment.NewLine + Environment.NewLine +
                             string.Join(Environment.NewLine + Environment.NewLine, result.Select(
                                 cat =>
                                 cat.Key + ":" + Environment.NewLine + string.Join(Environment.NewLine,
