@@ -16,8 +16,7 @@ namespace SwtorStatsComputer
 
         public NumberWithError NormalDamage(Stats inputs, Stats deltas)
         {
-            var baseNormalDamage = data.StatDamage(inputs.MainStat, deltas.MainStat) + data.PowerDamage(inputs.Power, deltas.Power);
-            return baseNormalDamage;
+            return data.StatDamage(inputs.MainStat, deltas.MainStat) + data.PowerDamage(inputs.Power, deltas.Power);
         }
 
         public NumberWithError ForceDamage(Stats inputs, Stats deltas)

@@ -162,7 +162,7 @@ namespace SwtorStatsComputer
 			AccuracyModel accuracyModel = new AccuracyModel(data);
 			HealingModel healingModel = new HealingModel(data);
 			DefenseModel defenseModel = new DefenseModel(data);
-			CharacterProperties returnValue = new CharacterProperties()
+			return new CharacterProperties()
 				{
 					NormalDamage = new DamagePair(damageModel.NormalDamage(inputs, deltas)),
 					ForceDamage = new DamagePair(damageModel.ForceDamage(inputs, deltas)),
@@ -177,7 +177,6 @@ namespace SwtorStatsComputer
 					SpeedBonus = healingModel.SpeedBonus(inputs, deltas),
 					OffhandWeapon = inputs.OffhandWeapon
 				};
-			return returnValue;
 		}
 
 		#endregion Internal Methods
