@@ -147,14 +147,14 @@ namespace SwtorStatsComputer
 
         public void ComputeStatRankings()
         {
-            var thingsWithValuesDictionary = AllOutputDeltas();
+            var deltasPerOutputDictionary = AllOutputDeltas();
 
             // Stats whose gain for an outcome is exactly 0.0 are left out of that outcome's
             // ranking, so the four arrays can differ in length.
-            AttackDamageImportance = thingsWithValuesDictionary.Where(p => p.Value.NormalDamage.Value != 0.0).OrderByDescending(s => s.Value.NormalDamage).Select(s => s.Key).ToArray();
-            ForceDamageImportance = thingsWithValuesDictionary.Where(p => p.Value.ForceDamage.Value != 0.0).OrderByDescending(s => s.Value.ForceDamage).Select(s => s.Key).ToArray();
-            DefenseImportance = thingsWithValuesDictionary.Where(p => p.Value.DamageReduction.Value != 0.0).OrderByDescending(s => s.Value.DamageReduction).Select(s => s.Key).ToArray();
-            HealingImportance = thingsWithValuesDictionary.Where(p => p.Value.Healing.Value != 0.0).OrderByDescending(s => s.Value.Healing).Select(s => s.Key).ToArray();
+            AttackDamageImportance = deltasPerOutputDictionary.Where(p => p.Value.NormalDamage.Value != 0.0).OrderByDescending(s => s.Value.NormalDamage).Select(s => s.Key).ToArray();
+            ForceDamageImportance = deltasPerOutputDictionary.Where(p => p.Value.ForceDamage.Value != 0.0).OrderByDescending(s => s.Value.ForceDamage).Select(s => s.Key).ToArray();
+            DefenseImportance = deltasPerOutputDictionary.Where(p => p.Value.DamageReduction.Value != 0.0).OrderByDescending(s => s.Value.DamageReduction).Select(s => s.Key).ToArray();
+            HealingImportance = deltasPerOutputDictionary.Where(p => p.Value.Healing.Value != 0.0).OrderByDescending(s => s.Value.Healing).Select(s => s.Key).ToArray();
         }
 
         public Dictionary<string, Tuple<string, NumberWithError>[]> ComputeErrors()
